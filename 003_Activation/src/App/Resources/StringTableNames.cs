@@ -1,0 +1,4 @@
+// The other names under which the code reads the one string table.
+namespace App.Resources { internal class TextResources : StringTable { } }
+namespace App.Text { internal class StringTable : App.Resources.StringTable { } }
+namespace ef { internal class Messages : App.Resources.StringTable { } }
