@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using App.Text;
 using MQTTnet;
-using MQTTnet.Client;
 using MQTTnet.Protocol;
 
 namespace Transfers;
@@ -70,7 +69,7 @@ public sealed partial class DiscoveryClient
     {
         try
         {
-            var client = new MqttFactory().CreateMqttClient();
+            var client = new MqttClientFactory().CreateMqttClient();
             // Each attempt adds the first 8 characters of a fresh GUID, so a retry never reuses an
             // earlier client id.
             var cid = StringTable.GetEntry37() + GetNodeId() + StringTable.GetEntry40() + Guid.NewGuid().ToString(StringTable.GetEntry41()).Substring(0, 8);
@@ -211,7 +210,7 @@ public sealed partial class DiscoveryClient
 
     private void _onMessage(MqttApplicationMessage msg)
     {
-        var p = JsonPayload.ParseObject(msg.PayloadSegment.ToArray());
+        var p = JsonPayload.ParseObject(msg.Payload.ToArray());
         // Invalid JSON or a non-object payload is dropped.
         if (p == null) return;
         var t = msg.Topic;

@@ -1,0 +1,7 @@
+namespace ef;
+
+/// <summary>Yolu ile aranabilen öğe (ItemLookup).</summary>
+public interface INamedItem
+{
+    string FilePath { get; }
+}
