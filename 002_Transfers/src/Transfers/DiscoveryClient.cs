@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using App.Text;
 using MQTTnet;
+using System.Buffers;
 using MQTTnet.Protocol;
 
 namespace Transfers;

@@ -26,7 +26,7 @@ namespace Activation
         /// </summary>
         public static System.String GetStoragePath()
         {
-            return Path.Combine(LicenseClient.HomeDirectory(), StringTable.GetString328(), StringTable.GetString329());
+            return Path.Combine(LicenseClient.HomeDirectory, StringTable.GetString328(), StringTable.GetString329());
         }
 
         public static List<ConnectionEntry> LoadConnections()

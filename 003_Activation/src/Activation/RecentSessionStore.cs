@@ -24,7 +24,7 @@ namespace Activation
         {
             // Uses the same base folder as ConnectionHistory.GetStoragePath, with a different file
             // name from StringTable.
-            return Path.Combine(LicenseClient.HomeDirectory(), StringTable.GetString328(), StringTable.GetString366());
+            return Path.Combine(LicenseClient.HomeDirectory, StringTable.GetString328(), StringTable.GetString366());
         }
 
         public static List<SessionEntry> LoadSessions()

@@ -27,13 +27,13 @@ public static class AccountSession
     public static bool HasSession() => LicenseClient.HasEndpoint();
 
     /// <summary>
-    /// The path is LicenseClient.HomeDirectory() joined with two StringTable segments. WriteLocal
+    /// The path is LicenseClient.HomeDirectory joined with two StringTable segments. WriteLocal
     /// creates the parent directory on demand, so the folder need not exist before the first
     /// successful Activate.
     /// </summary>
     public static string SessionFilePath()
         => System.IO.Path.Combine(
-            LicenseClient.HomeDirectory(),
+            LicenseClient.HomeDirectory,
             StringTable.GetString328(),
             StringTable.CachedString1433());
 

@@ -85,7 +85,7 @@ public static class SelfUpdater
 
     /// <summary>İndirilen güncelleme paketinin bulunduğu klasör.</summary>
     public static string GetUpdateDirectory() =>
-        Path.Combine(LicenseClient.HomeDirectory(), "UzakYardim", "guncelleme");
+        Path.Combine(LicenseClient.HomeDirectory, "UzakYardim", "guncelleme");
 
     private static string UygulamaBilgisi() => Path.Combine(GetUpdateDirectory(), "uygulama.json");
     private static string ArsivKlasoru() => Path.Combine(GetUpdateDirectory(), "paket");
