@@ -229,10 +229,10 @@ public class RemoteAssistTests
         a.Channel.BindPeer(silent.EndPoint, client);
         a.Channel.Start2();
         a.Channel.SendReliable(5, new byte[] { 1 }, true, silent.EndPoint, 2);
-        WaitFor(() => a.Channel.GetStats().Abandoned == 1);
+        WaitFor(() => { lock (a.Status) return a.Status.Count == 1; });
+        Assert.Equal(1, a.Channel.GetStats().Abandoned);
         Assert.Equal(0, a.Channel.PendingCount());
-        lock (a.Status)
-            Assert.Contains(a.Status, s => s is ValueTuple<int, byte> t && t.Item2 == 5);
+        Assert.Equal(5, Assert.IsType<ValueTuple<int, byte>>(a.Status[0]).Item2);
     }
 
     [Fact]

@@ -48,7 +48,7 @@ public static class JsonPayload
     private static object? _convert(JsonElement el) => el.ValueKind switch
     {
         JsonValueKind.String => el.GetString(),
-        JsonValueKind.Number => el.TryGetInt64(out var lv) ? lv : el.GetDouble(),
+        JsonValueKind.Number => el.TryGetInt64(out var lv) ? (object)lv : el.GetDouble(),
         JsonValueKind.True => true,
         JsonValueKind.False => false,
         JsonValueKind.Array => el.EnumerateArray().Select(_convert).ToList(),
