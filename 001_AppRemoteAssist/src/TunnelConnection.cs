@@ -70,14 +70,14 @@ public sealed class TunnelConnection : IDisposable
             _connected = true;
             foreach (var handler in _onConnected)
                 handler();
-            var writer = WriteLoopAsync(stream, ct);
-            while (!ct.IsCancellationRequested)
+            _ = WriteLoopAsync(stream, ct);
+            // Ends only by an exception: the end of the stream, an error or Dispose's cancellation.
+            while (true)
             {
                 var frame = await FrameIo.ReadFramedAsync(stream, ct).ConfigureAwait(false);
                 foreach (var handler in _onData)
                     handler(frame);
             }
-            await writer.ConfigureAwait(false);
         }
         catch (Exception)
         {
