@@ -351,11 +351,9 @@ public sealed class PeerChannel : IRelayChannel
         var fragments = PacketFraming.Fragment(payload, sequence)
             .Select(fragment => processor.Seal(type, flags, fragment))
             .ToList();
-        foreach (var datagram in fragments)
-            Transmit(datagram, addr, control);
 
-        // Sealed fragments are stored and resent byte for byte. The first retry is due
-        // InitialRetryMs after the send.
+        // Sealed fragments are stored and resent byte for byte, before the first send so that an
+        // early ack finds them. The first retry is due InitialRetryMs after the send.
         if (reliable)
         {
             var pending = new PendingPacket
@@ -373,6 +371,8 @@ public sealed class PeerChannel : IRelayChannel
                 _pending[sequence] = pending;
             }
         }
+        foreach (var datagram in fragments)
+            Transmit(datagram, addr, control);
         // Only reliable sends return a sequence, so callers can match the ack.
         if (!reliable)
             return null;
