@@ -1,6 +1,5 @@
 using System.IO.Compression;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using Licensing;
@@ -65,11 +64,7 @@ public class LicensingTests
 
         public UpdateServer()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Root = $"http://127.0.0.1:{port}/";
+            Root = $"http://127.0.0.1:{TransfersTests.FreePort()}/";
             _listener.Prefixes.Add(Root);
             _listener.Start();
             _ = Task.Run(async () =>

@@ -110,7 +110,7 @@ public class TransfersTests
         Assert.Null(JsonPayload.ParseObject("{bozuk"));
     }
 
-    private static int FreePort()
+    internal static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
