@@ -17,7 +17,7 @@ public class LicensingTests
     {
         Assert.False(LicenseClient.ActivateLicense("   ").Item1);
         Assert.False(LicenseClient.ActivateLicense("no key in this text").Item1);
-        var payload = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"v\":1,\"son\":99999999999}")).TrimEnd('=');
+        var payload = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"a\":1}")).TrimEnd('=');
         var forged = payload + "." + Convert.ToBase64String(RandomNumberGenerator.GetBytes(64)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
         Assert.False(LicenseClient.ActivateLicense(forged).Item1);
         Assert.Null(LicenseClient.ParseToken(forged).Item1);

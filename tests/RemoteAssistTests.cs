@@ -70,9 +70,9 @@ public class RemoteAssistTests
         frame[0] = 0;
         Assert.Null(PacketFraming.ReadHeader(frame));
 
-        var packed = PacketFraming.PackJsonWithBody(new Dictionary<string, object> { ["ad"] = "x" }, new byte[] { 1, 2, 3 });
+        var packed = PacketFraming.PackJsonWithBody(new Dictionary<string, object> { ["a"] = "x" }, new byte[] { 1, 2, 3 });
         var (json, body) = PacketFraming.UnpackJsonWithBody(packed)!.Value;
-        Assert.Equal("x", json["ad"].GetString());
+        Assert.Equal("x", json["a"].GetString());
         Assert.Equal(new byte[] { 1, 2, 3 }, body);
         Assert.Null(PacketFraming.UnpackJsonWithBody(new byte[] { 0, 50, 1 }));
     }

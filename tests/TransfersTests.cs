@@ -142,10 +142,10 @@ public class TransfersTests
         var client = new DiscoveryClient("node-1234", _ => { }, _ => { }, null);
         Assert.True(client.Connect("127.0.0.1", port));
         Assert.True(client.IsConnected());
-        client.PublishCall("peer-42", new Dictionary<string, object?> { ["kod"] = "123", ["n"] = 5L });
+        client.PublishCall("peer-42", new Dictionary<string, object?> { ["k"] = "123", ["n"] = 5L });
         var message = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
         var payload = JsonPayload.ParseObject(message.Json)!;
-        Assert.Equal("123", payload["kod"]);
+        Assert.Equal("123", payload["k"]);
         Assert.Equal(5L, payload["n"]);
 
         client.Disconnect();
