@@ -96,9 +96,11 @@ public class LicensingTests
 
     private static byte[] BundleZip()
     {
+        // DownloadUpdate looks for a bundle folder named after the program's folder that holds the update folder.
+        var bundle = new DirectoryInfo(SelfUpdater.GetUpdateDirectory()).Parent!.Name + ".app";
         var stream = new MemoryStream();
         using (var zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
-        using (var entry = new StreamWriter(zip.CreateEntry("UzakYardim.app/Contents/Info.plist").Open()))
+        using (var entry = new StreamWriter(zip.CreateEntry(bundle + "/Contents/Info.plist").Open()))
             entry.Write("x");
         return stream.ToArray();
     }
