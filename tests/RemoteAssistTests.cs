@@ -110,6 +110,13 @@ public class RemoteAssistTests
         var (type, flags, prefix, _, rest) = PacketFraming.ReadHeader(client.Seal(3, 0, new byte[] { 1 }))!.Value;
         Assert.Null(host.Open(type, flags, prefix, 0, rest));
         Assert.Null(host.Open(type, 0, prefix, 5, rest));
+
+        var (sender, receiver) = Pair();
+        var first = sender.Seal(3, 0, new byte[] { 1 });
+        Assert.NotNull(Open(receiver, first));
+        for (int i = 0; i < PacketFraming.ReplayWindowSize; i++)
+            Assert.NotNull(Open(receiver, sender.Seal(3, 0, new byte[] { 1 })));
+        Assert.Null(Open(receiver, first));
     }
 
     [Fact]

@@ -20,9 +20,11 @@ public sealed class SecureChannel
     /// <summary>
     /// Holds every counter accepted and still in the window. _recvOrder holds the same counters in
     /// arrival order, so the oldest can be evicted; both are changed together under _counterLock.
+    /// _recvFloor is the highest evicted counter; no counter at or below it is accepted again.
     /// </summary>
     private readonly HashSet<ulong> _recvSeen = new();
     private readonly Queue<ulong> _recvOrder = new();
+    private ulong _recvFloor;
     private readonly object _counterLock = new();
 
     public byte[] SendPrefix => (byte[])_sendBaseIv.Clone();
@@ -94,7 +96,7 @@ public sealed class SecureChannel
         {
             // This check comes before the decrypt, but the counter is recorded only afterwards,
             // below.
-            if (_recvSeen.Contains(counter))
+            if (counter <= _recvFloor || _recvSeen.Contains(counter))
                 return null; // replay — sessizce düşür
         }
 
@@ -130,9 +132,13 @@ public sealed class SecureChannel
             _recvSeen.Add(counter);
             _recvOrder.Enqueue(counter);
             // Keeps at most ReplayWindowSize (8192) counters, dropping the earliest accepted
-            // first.
+            // first; the floor rises to each dropped counter, so a dropped one stays refused.
             while (_recvOrder.Count > PacketFraming.ReplayWindowSize)
-                _recvSeen.Remove(_recvOrder.Dequeue());
+            {
+                var evicted = _recvOrder.Dequeue();
+                _recvSeen.Remove(evicted);
+                _recvFloor = Math.Max(_recvFloor, evicted);
+            }
         }
 
         return ct;
