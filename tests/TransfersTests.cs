@@ -190,5 +190,6 @@ public class TransfersTests
         bridge.StartWorker();
         Assert.True(error.Task.Wait(10000));
         Assert.False(doneCalled);
+        Assert.False(bridge.IsConnected());
     }
 }

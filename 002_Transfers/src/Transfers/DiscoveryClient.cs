@@ -119,6 +119,11 @@ public sealed partial class DiscoveryClient
                 _lastBrokerPort = port;
                 return true;
             }
+            catch (Exception)
+            {
+                try { ((IDisposable)client).Dispose(); } catch { }
+                throw;
+            }
             finally
             {
                 cts.Dispose();

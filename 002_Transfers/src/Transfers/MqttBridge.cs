@@ -90,7 +90,7 @@ public sealed partial class MqttBridge
         }
         catch (Exception ex)
         {
-            SetConnected(true);
+            SetConnected(false);
             RaiseError(StringTable.GetEntry30() + ex.Message);
         }
     }
