@@ -86,9 +86,10 @@ namespace Activation
                     entries.Add(new ConnectionEntry(targetId, alias.Trim().Length > 0 ? alias.Trim() : targetId, password, DateTime.Now, existing.Count + 1));
                 }
                 else
-                    entries.Add(new ConnectionEntry(targetId, alias.Trim().Length > 0 ? alias.Trim() : targetId, password, DateTime.Now, 1));
+                    entries.Insert(0, new ConnectionEntry(targetId, alias.Trim().Length > 0 ? alias.Trim() : targetId, password, DateTime.Now, 1));
 
-                // Only the first 50 entries in list order are kept before saving.
+                // Only the first 50 entries in list order are kept before saving; a new entry
+                // stands first, so it is never the one cut.
                 if (entries.Count > 50) entries.RemoveRange(50, entries.Count - 50);
                 ConnectionHistory.Save(entries);
             }

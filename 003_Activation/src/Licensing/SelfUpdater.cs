@@ -412,7 +412,7 @@ public static class SelfUpdater
         foreach (var dosya in Directory.GetFiles(yardimciKaynakDizin))
         {
             var ad = Path.GetFileName(dosya);
-            if (!ad.Equals(helperFile, StringComparison.OrdinalIgnoreCase))
+            if (ad.Equals(helperFile, StringComparison.OrdinalIgnoreCase))
                 continue;
             try
             {
