@@ -1,7 +1,7 @@
 namespace App.Streaming;
 
 using App.Transfers;
-using ef;
+using App.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;

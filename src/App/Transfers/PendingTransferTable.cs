@@ -1,6 +1,6 @@
 namespace App.Transfers
 {
-    using ef;
+    using App.Resources;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -1,4 +1,4 @@
-namespace ef;
+namespace App.Transfers;
 
 /// <summary>Yolu ile aranabilen öğe (ItemLookup).</summary>
 public interface INamedItem
