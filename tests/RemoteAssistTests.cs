@@ -223,8 +223,8 @@ public class RemoteAssistTests
         var (client, host) = Pair();
         a.Channel.BindPeer(b.EndPoint, client);
         b.Channel.BindPeer(a.EndPoint, host);
-        a.Channel.Start2();
-        b.Channel.Start2();
+        a.Channel.Start();
+        b.Channel.Start();
         SendOnceAndAck(a, b, b.EndPoint);
     }
 
@@ -234,7 +234,7 @@ public class RemoteAssistTests
         using Node a = new(), silent = new();
         var (client, _) = Pair();
         a.Channel.BindPeer(silent.EndPoint, client);
-        a.Channel.Start2();
+        a.Channel.Start();
         a.Channel.SendReliable(5, new byte[] { 1 }, true, silent.EndPoint, 2);
         WaitFor(() => { lock (a.Status) return a.Status.Count == 1; });
         Assert.Equal(1, a.Channel.GetStats().Abandoned);
@@ -253,7 +253,7 @@ public class RemoteAssistTests
         {
             node.Channel.BindPeer(relay.EndPoint, channel);
             node.Channel.BeginSession(relay.EndPoint, sessionKey);
-            node.Channel.Start2();
+            node.Channel.Start();
             WaitFor(() => { lock (node.Status) return node.Status.Count == 1; });
         }
         SendOnceAndAck(a, b, relay.EndPoint);

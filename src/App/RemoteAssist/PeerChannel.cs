@@ -82,7 +82,7 @@ public sealed class PeerChannel : IRelayChannel
 
     public TrafficStats GetStats() => _stats;
 
-    public void Start2()
+    public void Start()
     {
         if (IsRunning) return;
         // A finite timeout lets ReceiveLoop wake and see IsRunning turn false. Timeouts just loop.
@@ -145,7 +145,7 @@ public sealed class PeerChannel : IRelayChannel
     /// default processor if it was the current remote. Pending packets for it stay queued until
     /// acked or abandoned.
     /// </summary>
-    public void Bind(IPEndPoint? endPoint)
+    public void UnbindPeer(IPEndPoint? endPoint)
     {
         if (endPoint == null)
             return;
@@ -200,7 +200,7 @@ public sealed class PeerChannel : IRelayChannel
             }
         });
         // Tunnel data is counted as received and takes the same path as socket datagrams.
-        tunnel.AddConnectedHandler((byte[] data) =>
+        tunnel.AddDataHandler((byte[] data) =>
         {
             try
             {
@@ -387,7 +387,7 @@ public sealed class PeerChannel : IRelayChannel
         }
     }
 
-    public void ResetTimers(IPEndPoint? endPoint = null)
+    public void ClearReassembly(IPEndPoint? endPoint = null)
     {
         lock (_sync)
         {

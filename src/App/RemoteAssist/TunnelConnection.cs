@@ -35,7 +35,7 @@ public sealed class TunnelConnection : IDisposable
 
     public void AddConnectedHandler(Action handler) => _onConnected.Add(handler);
     public void AddDisconnectedHandler(Action handler) => _onDisconnected.Add(handler);
-    public void AddConnectedHandler(Action<byte[]> handler) => _onData.Add(handler);
+    public void AddDataHandler(Action<byte[]> handler) => _onData.Add(handler);
 
     public bool IsConnected() => _connected;
     public IPEndPoint GetRemoteEndPoint() => _remote;
