@@ -90,7 +90,7 @@ namespace Activation
 
                 // Only the first 50 entries in list order are kept before saving; a new entry
                 // stands first, so it is never the one cut.
-                if (entries.Count > 50) entries.RemoveRange(50, entries.Count - 50);
+                if (entries.Count > MaxConnectionCount) entries.RemoveRange(MaxConnectionCount, entries.Count - MaxConnectionCount);
                 ConnectionHistory.Save(entries);
             }
             catch (System.Exception)

@@ -103,7 +103,7 @@ namespace Activation
                 sessions.Insert(0, new SessionEntry(sessionId, sessionPassword, sessionTime));
                 // Example: with 20 stored sessions and a new id the list reaches 21, and the last
                 // entry, at index 20, is removed.
-                if (sessions.Count > 20) sessions.RemoveRange(20, sessions.Count - 20);
+                if (sessions.Count > MaxSessionCount) sessions.RemoveRange(MaxSessionCount, sessions.Count - MaxSessionCount);
                 RecentSessionStore.Save(sessions);
             }
             catch (System.Exception)

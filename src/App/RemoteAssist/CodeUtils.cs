@@ -24,13 +24,13 @@ public static partial class CodeUtils
     public static string GenerateCode()
     {
         // This is a string, so leading zeros stay: "000000001" is a valid code.
-        return new string(Enumerable.Range(0, 9).Select(_ => RandomDigit()).ToArray());
+        return new string(Enumerable.Range(0, NineDigitLength).Select(_ => RandomDigit()).ToArray());
     }
 
     /// <summary>4-haneli kısa kod — kolayca paylaşılabilir.</summary>
     public static string GenerateShortCode()
     {
-        return new string(Enumerable.Range(0, 4).Select(_ => RandomDigit()).ToArray());
+        return new string(Enumerable.Range(0, ShortCodeLength).Select(_ => RandomDigit()).ToArray());
     }
 
     /// <summary>
@@ -53,14 +53,14 @@ public static partial class CodeUtils
     /// <summary>Rastgele 12 haneli sayısal kod.</summary>
     public static string GenerateLongCode()
     {
-        return new string(Enumerable.Range(0, 12).Select(_ => RandomDigit()).ToArray());
+        return new string(Enumerable.Range(0, LongCodeLength).Select(_ => RandomDigit()).ToArray());
     }
 
     /// <summary>Rakamları al, en fazla 9 tanesini döndür.</summary>
     public static string TakeNineDigits(string? metin)
     {
         var tertemiz = AsciiDigits(metin ?? "");
-        return tertemiz.Substring(0, Math.Min(tertemiz.Length, 9));
+        return tertemiz.Substring(0, Math.Min(tertemiz.Length, NineDigitLength));
     }
 
     private static string AsciiDigits(string metin)
@@ -74,7 +74,7 @@ public static partial class CodeUtils
     public static bool IsNineDigits(string? k)
     {
         // Separators are ignored, so "123-456-789" passes. Ten or more digits fail.
-        return AsciiDigits(k ?? "").Length == 9;
+        return AsciiDigits(k ?? "").Length == NineDigitLength;
     }
 
     /// <summary>4-12 haneli sayısal kod mu?</summary>
@@ -107,7 +107,7 @@ public static partial class CodeUtils
     {
         // The result may be shorter than 4 characters, so it can still fail IsAlphanumericName.
         var tertemiz = new string((metin ?? "").Where(c => char.IsLetter(c) || char.IsDigit(c)).ToArray());
-        return tertemiz.Length > 16 ? tertemiz.Substring(0, 16) : tertemiz;
+        return tertemiz.Length > MaxNameLength ? tertemiz.Substring(0, MaxNameLength) : tertemiz;
     }
 
     /// <summary>Sayısal kod veya harf+rakam isim kabul.</summary>

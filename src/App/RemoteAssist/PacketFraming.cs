@@ -150,9 +150,9 @@ public static class PacketFraming
         // total 1.
         if (payload.Length <= MaxFragmentPayload)
         {
-            var f = new byte[10 + payload.Length];
+            var f = new byte[FragmentHeaderSize + payload.Length];
             WriteFragmentHeader(f, msgType, 0, 1, payload.Length);
-            payload.CopyTo(f, 10);
+            payload.CopyTo(f, FragmentHeaderSize);
             frames.Add(f);
             return frames;
         }
@@ -163,10 +163,10 @@ public static class PacketFraming
         for (int i = 0; i < totalParts; i++)
         {
             int partLen = Math.Min(MaxFragmentPayload, payload.Length - offset);
-            var f = new byte[10 + partLen];
+            var f = new byte[FragmentHeaderSize + partLen];
             // Every fragment carries the whole payload length, not its own part length.
             WriteFragmentHeader(f, msgType, i, totalParts, payload.Length);
-            Array.Copy(payload, offset, f, 10, partLen);
+            Array.Copy(payload, offset, f, FragmentHeaderSize, partLen);
             frames.Add(f);
             offset += partLen;
         }
@@ -185,7 +185,7 @@ public static class PacketFraming
     /// <summary>Parça başlığını oku</summary>
     public static (int msgType, int seq, int total, int totalLen, byte[] data)? ReadFragmentHeader(byte[] d)
     {
-        if (d.Length < 10) return null;
+        if (d.Length < FragmentHeaderSize) return null;
         int msgType = BinaryPrimitives.ReadUInt16BigEndian(d.AsSpan(0, 2));
         int seq = BinaryPrimitives.ReadUInt16BigEndian(d.AsSpan(2, 2));
         int total = BinaryPrimitives.ReadUInt16BigEndian(d.AsSpan(4, 2));
@@ -193,7 +193,7 @@ public static class PacketFraming
         // A total of 0, an out-of-range seq or a declared length over 64 MiB is rejected before
         // any copy.
         if (total == 0 || seq >= total || totalLen > MaxBodyBytes) return null;
-        var data = d.AsSpan(10).ToArray();
+        var data = d.AsSpan(FragmentHeaderSize).ToArray();
         return (msgType, seq, total, (int)totalLen, data);
     }
 
