@@ -5,5 +5,5 @@ using System;
 
 namespace Activation
 {
-    public sealed record ConnectionEntry(System.String Id, System.String Alias, System.String Password, DateTime LastConnected, System.Int32 Count);
+    public sealed record ConnectionEntry(string Id, string Alias, string Password, DateTime LastConnected, int Count);
 }

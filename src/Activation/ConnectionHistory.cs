@@ -18,13 +18,13 @@ namespace Activation
 {
     public static class ConnectionHistory
     {
-        public const System.Int32 MaxConnectionCount = 50;
+        public const int MaxConnectionCount = 50;
 
         /// <summary>
         /// The path joins the home directory from LicenseClient with a folder name and a file name
         /// from StringTable; the folder part is the same one RecentSessionStore uses.
         /// </summary>
-        public static System.String GetStoragePath()
+        public static string GetStoragePath()
         {
             return Path.Combine(LicenseClient.HomeDirectory, StringTable.GetString328(), StringTable.GetString329());
         }
@@ -33,12 +33,12 @@ namespace Activation
         {
             try
             {
-                var path = ConnectionHistory.GetStoragePath();
+                var path = GetStoragePath();
                 if (!File.Exists(path)) return new List<ConnectionEntry>();
                 // Invalid JSON throws here and the outer catch returns an empty list, so a damaged
                 // file reads the same as no file.
-                var records = JsonSerializer.Deserialize<List<ConnectionHistory.ConnectionRecord>>(File.ReadAllText(path, System.Text.Encoding.UTF8));
-                if (records == null) records = new List<ConnectionHistory.ConnectionRecord>();
+                var records = JsonSerializer.Deserialize<List<ConnectionRecord>>(File.ReadAllText(path, System.Text.Encoding.UTF8));
+                if (records == null) records = new List<ConnectionRecord>();
                 var entries = new List<ConnectionEntry>();
                 foreach (var item in records)
                 {
@@ -61,53 +61,51 @@ namespace Activation
                 // order is not kept.
                 return entries.OrderBy(entry => entry.Alias, StringComparer.CurrentCultureIgnoreCase).ToList();
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 return new List<ConnectionEntry>();
             }
         }
 
-        public static void AddOrUpdate(System.String id, System.String alias, System.String password)
+        public static void AddOrUpdate(string id, string alias, string password)
         {
             try
             {
-                var targetId = id;
                 // A null id throws on Length and ends in the catch, so nothing is written; an
                 // empty id returns at once.
-                if (targetId.Length == 0) return;
-                var entries = ConnectionHistory.LoadConnections();
-                var existing = entries.FirstOrDefault(entry => entry.Id == targetId);
+                if (id.Length == 0) return;
+                var entries = LoadConnections();
+                var existing = entries.FirstOrDefault(entry => entry.Id == id);
                 if (existing != null)
                 {
                     entries.Remove(existing);
                     // Ids are matched exactly and case-sensitively. A match is replaced by an
                     // entry whose time is now and whose count is the old count plus one, so 3
                     // becomes 4.
-                    entries.Add(new ConnectionEntry(targetId, alias.Trim().Length > 0 ? alias.Trim() : targetId, password, DateTime.Now, existing.Count + 1));
+                    entries.Add(new ConnectionEntry(id, alias.Trim().Length > 0 ? alias.Trim() : id, password, DateTime.Now, existing.Count + 1));
                 }
                 else
-                    entries.Insert(0, new ConnectionEntry(targetId, alias.Trim().Length > 0 ? alias.Trim() : targetId, password, DateTime.Now, 1));
+                    entries.Insert(0, new ConnectionEntry(id, alias.Trim().Length > 0 ? alias.Trim() : id, password, DateTime.Now, 1));
 
                 // Only the first 50 entries in list order are kept before saving; a new entry
                 // stands first, so it is never the one cut.
                 if (entries.Count > MaxConnectionCount) entries.RemoveRange(MaxConnectionCount, entries.Count - MaxConnectionCount);
-                ConnectionHistory.Save(entries);
+                Save(entries);
             }
-            catch (System.Exception)
+            catch (Exception)
             {
             }
         }
 
-        public static void Remove(System.String id)
+        public static void Remove(string id)
         {
             try
             {
-                var removeId = id;
-                var entries = ConnectionHistory.LoadConnections();
+                var entries = LoadConnections();
                 // Every entry with that id is removed, and the file is rewritten even when none
                 // matched.
-                entries.RemoveAll(entry => entry.Id == removeId);
-                ConnectionHistory.Save(entries);
+                entries.RemoveAll(entry => entry.Id == id);
+                Save(entries);
             }
             catch
             {
@@ -120,9 +118,9 @@ namespace Activation
             {
                 // File.Delete does not throw when the file is absent, so clearing twice does no
                 // harm.
-                System.IO.File.Delete(GetStoragePath());
+                File.Delete(GetStoragePath());
             }
-            catch (System.Exception)
+            catch (Exception)
             {
             }
         }
@@ -139,9 +137,9 @@ namespace Activation
                     LastConnected = entry.LastConnected.ToString(StringTable.GetString15()),
                     UseCount = entry.Count
                 }).ToList();
-                PasswordProtector.SaveFile(ConnectionHistory.GetStoragePath(), JsonSerializer.Serialize(records));
+                PasswordProtector.SaveFile(GetStoragePath(), JsonSerializer.Serialize(records));
             }
-            catch (System.Exception)
+            catch (Exception)
             {
             }
         }
@@ -155,19 +153,19 @@ namespace Activation
         {
             /// <summary>Yerel kayıt anahtarı (IP/ID).</summary>
             [JsonPropertyName("id")]
-            public System.String? Id { get; set; }
+            public string? Id { get; set; }
 
             [JsonPropertyName("takma")]
-            public System.String? Alias { get; set; }
+            public string? Alias { get; set; }
 
             [JsonPropertyName("parola")]
-            public System.String? Password { get; set; }
+            public string? Password { get; set; }
 
             [JsonPropertyName("sonBaglanti")]
-            public System.String? LastConnected { get; set; }
+            public string? LastConnected { get; set; }
 
             [JsonPropertyName("sayac")]
-            public System.Int32 UseCount { get; set; }
+            public int UseCount { get; set; }
         }
     }
 }

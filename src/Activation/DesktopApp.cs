@@ -95,15 +95,14 @@ namespace Activation
                             }
                     }
                 }
-                catch (System.Exception)
+                catch (Exception)
                 {
                     // Sessiz geç.
                 }
 
                 // A main window is assigned only under the classic desktop lifetime; other
                 // lifetimes get no window here.
-                MainWindow pencere = new MainWindow();
-                desktop.MainWindow = pencere;
+                desktop.MainWindow = new MainWindow();
             }
 
             base.OnFrameworkInitializationCompleted();
@@ -137,14 +136,13 @@ namespace Activation
 
             // The icon is attached to the application through the TrayIcon.Icons attached
             // property. Each call sets a new collection, which replaces any icons set before.
-            Avalonia.AttachedProperty<Avalonia.Controls.TrayIcons?> durum = Avalonia.Controls.TrayIcon.IconsProperty;
             var collection = new Avalonia.Controls.TrayIcons();
             collection.Add(icon);
-            this.SetValue(durum, collection);
+            this.SetValue(Avalonia.Controls.TrayIcon.IconsProperty, collection);
         }
 
         /// <summary>Bildirim alanı ikonunu göster/gizle.</summary>
-        public static void SetTrayIconVisible(System.Boolean visible)
+        public static void SetTrayIconVisible(bool visible)
         {
             // Does nothing when the current application is not a DesktopApp or the icon has not
             // been created yet.
@@ -162,7 +160,7 @@ namespace Activation
                 using var akis = AssetLoader.Open(new Uri(StringTable.GetString344()));
                 return new WindowIcon(akis);
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 return null;
             }
@@ -173,15 +171,15 @@ namespace Activation
         {
             if (!OperatingSystem.IsWindows()) return;
 
-            EventWaitHandle durum;
+            EventWaitHandle activationEvent;
             try
             {
                 // The named event is opened if another process already created it, or otherwise
                 // created non-signaled; if this throws, the method returns without starting a
                 // listener.
-                durum = new EventWaitHandle(false, EventResetMode.AutoReset, StringTable.GetString345());
+                activationEvent = new EventWaitHandle(false, EventResetMode.AutoReset, StringTable.GetString345());
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 return;
             }
@@ -194,9 +192,9 @@ namespace Activation
                 {
                     try
                     {
-                        durum.WaitOne();
+                        activationEvent.WaitOne();
                     }
-                    catch (System.Exception)
+                    catch (Exception)
                     {
                         // A failing wait ends the loop, and with it the thread, for good.
                         break;
@@ -208,11 +206,9 @@ namespace Activation
                         // must be used from that thread, not from this listener thread.
                         Dispatcher.UIThread.Post(() =>
                         {
-                            var isTrayMissing = (this.trayIcon == null);
-
                             // The tray icon is recreated here, on the UI thread, if it was never
                             // created.
-                            if (isTrayMissing == true)
+                            if (this.trayIcon == null)
                             {
                                 this.CreateTrayIcon();
                             }
@@ -220,7 +216,7 @@ namespace Activation
                             this.ShowMainWindow();
                         });
                     }
-                    catch (System.Exception)
+                    catch (Exception)
                     {
                         break;
                     }
@@ -314,7 +310,7 @@ namespace Activation
 
                     pencere.Topmost = false;
                 }
-                catch (System.Exception)
+                catch (Exception)
                 {
                 }
 
@@ -324,7 +320,7 @@ namespace Activation
 
                 pencere.Focus();
             }
-            catch (System.Exception)
+            catch (Exception)
             {
             }
         }
@@ -340,7 +336,7 @@ namespace Activation
                 // retryTimer; StartMonitoring does the same with Start.
                 if (lifetime.MainWindow is MainWindow window) window.retryTimer?.Stop();
             }
-            catch (System.Exception)
+            catch (Exception)
             {
             }
         }
@@ -354,7 +350,7 @@ namespace Activation
                 if (lifetime == null) return;
                 if (lifetime.MainWindow is MainWindow window) window.retryTimer?.Start();
             }
-            catch (System.Exception)
+            catch (Exception)
             {
             }
         }

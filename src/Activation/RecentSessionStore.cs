@@ -18,9 +18,9 @@ namespace Activation
 {
     public static class RecentSessionStore
     {
-        public const System.Int32 MaxSessionCount = 20;
+        public const int MaxSessionCount = 20;
 
-        public static System.String GetSessionFilePath()
+        public static string GetSessionFilePath()
         {
             // Uses the same base folder as ConnectionHistory.GetStoragePath, with a different file
             // name from StringTable.
@@ -31,12 +31,12 @@ namespace Activation
         {
             try
             {
-                var path = RecentSessionStore.GetSessionFilePath();
+                var path = GetSessionFilePath();
                 if (!File.Exists(path)) return new List<SessionEntry>();
                 // Invalid JSON lands in the catch and gives an empty list without touching the
                 // file.
-                var records = JsonSerializer.Deserialize<List<RecentSessionStore.SessionRecord>>(File.ReadAllText(path, System.Text.Encoding.UTF8));
-                if (records == null) records = new List<RecentSessionStore.SessionRecord>();
+                var records = JsonSerializer.Deserialize<List<SessionRecord>>(File.ReadAllText(path, System.Text.Encoding.UTF8));
+                if (records == null) records = new List<SessionRecord>();
                 var sessions = new List<SessionEntry>();
                 var hasUnprotected = false;
                 foreach (var item in records)
@@ -59,11 +59,11 @@ namespace Activation
                 // This reads as (IsAvailable && hasUnprotected) || expiredRemoved, so expired
                 // entries cause a save even when protection is not available.
                 if (PasswordProtector.IsAvailable() && hasUnprotected || expiredRemoved)
-                    RecentSessionStore.Save(sessions);
+                    Save(sessions);
                 // Sessions keep file order here; unlike LoadConnections, there is no sort.
                 return sessions;
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 return new List<SessionEntry>();
             }
@@ -79,34 +79,31 @@ namespace Activation
                     Password = PasswordProtector.Protect(session.Password) ?? StringTable.GetString18(),
                     Time = session.Time.ToString(StringTable.GetString15())
                 }).ToList();
-                PasswordProtector.SaveFile(RecentSessionStore.GetSessionFilePath(), JsonSerializer.Serialize(records));
+                PasswordProtector.SaveFile(GetSessionFilePath(), JsonSerializer.Serialize(records));
             }
-            catch (System.Exception)
+            catch (Exception)
             {
             }
         }
 
-        public static void AddSession(System.String id, System.String password, System.DateTime time)
+        public static void AddSession(string id, string password, DateTime time)
         {
             try
             {
-                var sessionId = id;
-                if (sessionId.Length == 0) return;
-                var sessionPassword = password;
-                var sessionTime = time;
+                if (id.Length == 0) return;
                 // Loading here also prunes expired sessions, so the trim below counts only
                 // sessions from the last 24 hours.
-                var sessions = RecentSessionStore.LoadSessions();
-                sessions.RemoveAll(session => session.Id == sessionId);
+                var sessions = LoadSessions();
+                sessions.RemoveAll(session => session.Id == id);
                 // Any earlier session with the same id is removed first, so each id appears once
                 // and the newest is at index 0.
-                sessions.Insert(0, new SessionEntry(sessionId, sessionPassword, sessionTime));
+                sessions.Insert(0, new SessionEntry(id, password, time));
                 // Example: with 20 stored sessions and a new id the list reaches 21, and the last
                 // entry, at index 20, is removed.
                 if (sessions.Count > MaxSessionCount) sessions.RemoveRange(MaxSessionCount, sessions.Count - MaxSessionCount);
-                RecentSessionStore.Save(sessions);
+                Save(sessions);
             }
-            catch (System.Exception)
+            catch (Exception)
             {
             }
         }
@@ -116,7 +113,7 @@ namespace Activation
             try
             {
                 // File.Delete ignores a missing file, and any other error is swallowed.
-                System.IO.File.Delete(GetSessionFilePath());
+                File.Delete(GetSessionFilePath());
             }
             catch
             {
@@ -131,14 +128,14 @@ namespace Activation
         {
             /// <summary>Kayıt kimliği / IP (dosya ile uyumlu anahtar).</summary>
             [JsonPropertyName("id")]
-            public System.String? Id { get; set; }
+            public string? Id { get; set; }
 
             /// <summary>Korunmuş parola.</summary>
             [JsonPropertyName("parola")]
-            public System.String? Password { get; set; }
+            public string? Password { get; set; }
 
             [JsonPropertyName("zaman")]
-            public System.String? Time { get; set; }
+            public string? Time { get; set; }
         }
     }
 }

@@ -5,5 +5,5 @@ using System;
 
 namespace Activation
 {
-    public sealed record SessionEntry(System.String Id, System.String Password, DateTime Time);
+    public sealed record SessionEntry(string Id, string Password, DateTime Time);
 }
