@@ -448,20 +448,20 @@ public static class SelfUpdater
         if (Directory.Exists(eski))
             Directory.Delete(eski, true);
 
-        Yardirar(StringTable.CachedString1420(), StringTable.CachedString1421() + hedef + "\" \"" + eski + "\"");
+        CalistirVeBekle(StringTable.CachedString1420(), StringTable.CachedString1421() + hedef + "\" \"" + eski + "\"");
         if (Directory.Exists(hedef))
             throw new InvalidOperationException(StringTable.CachedString1422());
 
         try
         {
-            Yardirar("/usr/bin/ditto", $"\"{paket}\" \"{hedef}\"");
+            CalistirVeBekle("/usr/bin/ditto", $"\"{paket}\" \"{hedef}\"");
         }
         catch (Exception)
         {
             try
             {
                 if (!Directory.Exists(hedef))
-                    Yardirar(StringTable.CachedString1420(), StringTable.CachedString1421() + eski + "\" \"" + hedef + "\"");
+                    CalistirVeBekle(StringTable.CachedString1420(), StringTable.CachedString1421() + eski + "\" \"" + hedef + "\"");
             }
             catch (Exception)
             {
@@ -511,9 +511,9 @@ public static class SelfUpdater
                && !hedef.StartsWith("/Applications/", StringComparison.OrdinalIgnoreCase);
     }
 
-    private static void Yardirar(string yol, string dizgisi)
+    private static void CalistirVeBekle(string yol, string argumanlar)
     {
-        var psi = new ProcessStartInfo(yol, dizgisi)
+        var psi = new ProcessStartInfo(yol, argumanlar)
         {
             UseShellExecute = false,
         };
