@@ -9,12 +9,10 @@
  * previous length.
  */
 using System;
-using System.Runtime.InteropServices;
 using System.Text;
 
 namespace App.Resources;
 
-[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 internal partial class StringTable
 {
 	/// <summary>
@@ -51,14 +49,14 @@ internal partial class StringTable
 	/// wrong index fills another accessor's slot, and a wrong offset or length caches the wrong
 	/// text, which every later call then returns.
 	/// </summary>
-	private static string DecodeAndCache(Int32 index, Int32 offset, Int32 length)
+	private static string DecodeAndCache(int index, int offset, int length)
 	{
 		// Length counts bytes, not characters, so a slice that holds multi-byte UTF-8 sequences
 		// gives a string shorter than its length. Encoding.UTF8 replaces malformed bytes with
 		// U+FFFD instead of throwing. A slice whose offset plus length runs past the block throws
 		// ArgumentOutOfRangeException, and the null-forgiving operator only silences the
 		// compiler's nullable warning.
-		String value = Encoding.UTF8.GetString(EncodedData!, offset, length);
+		string value = Encoding.UTF8.GetString(EncodedData!, offset, length);
 		// Storing before returning is what lets later calls skip decoding. If the decode throws,
 		// this line never runs, so the slot stays null and every later call retries the decode and
 		// throws again. Two threads that miss the same slot at the same time may both decode it;
