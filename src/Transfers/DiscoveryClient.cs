@@ -207,7 +207,7 @@ public sealed partial class DiscoveryClient
             // A heartbeat under 25 seconds old means another device holds this ID. Example: seen
             // 1000.0, now 1020.0 gives 20, a clash; no heartbeat or a stale one keeps the ID.
             // Heartbeats go out every 10 seconds, so 25 seconds spans two intervals.
-            if (!(seen > 0 && Ep() - seen < 25)) return;
+            if (!(seen > 0 && UnixSeconds() - seen < 25)) return;
             if (IdFactory == null) return;
             // The new ID is checked in the next round, up to 5 rounds.
             SetNodeId(IdFactory());
@@ -273,7 +273,7 @@ public sealed partial class DiscoveryClient
             while (!signal.IsSet)
             {
                 // Errors are swallowed so one failed publish does not end the heartbeat loop.
-                try { _pub(StringTable.GetEntry42() + GetNodeId(), new Dictionary<string, object?> { [StringTable.GetEntry43()] = Ep(), [StringTable.GetEntry139()] = 1 }, true); } catch { }
+                try { _pub(StringTable.GetEntry42() + GetNodeId(), new Dictionary<string, object?> { [StringTable.GetEntry43()] = UnixSeconds(), [StringTable.GetEntry139()] = 1 }, true); } catch { }
                 signal.Wait(10000);
             }
         })
@@ -283,7 +283,7 @@ public sealed partial class DiscoveryClient
     /// <summary>
     /// Unix time in seconds with a millisecond fraction, e.g. 1234567 ms gives 1234.567.
     /// </summary>
-    private static double Ep() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0;
+    private static double UnixSeconds() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0;
 
     /// <summary>
     /// Karşı cihaz bilgisinden olası LAN endpointlerini oluştur.
