@@ -183,7 +183,7 @@ public static class AccountSession
             // with the password, the label (GetString18 if null) and the app version.
             var (status, _, message, data) = PostRequest(
                 StringTable.CachedString1442(),
-                new Dictionary<string, object> { [StringTable.StringAt1278()] = user, [StringTable.GetCachedString768()] = user, [StringTable.CachedString1443()] = password, [StringTable.StringAt1344()] = (object)(label ?? StringTable.GetString18()), [StringTable.StringAt1353()] = (object)SelfUpdater.GetAppVersion() });
+                new Dictionary<string, object> { [StringTable.StringAt1278()] = user, [StringTable.GetCachedString768()] = user, [StringTable.CachedString1443()] = password, [StringTable.StringAt1344()] = label ?? StringTable.GetString18(), [StringTable.StringAt1353()] = SelfUpdater.GetAppVersion() });
             if (status != StringTable.GetString10() || !LicenseClient.IsTruthy(data.GetValueOrDefault(StringTable.GetString10())))
             {
                 return (false, message.Length == 0 ? StringTable.CachedString1444() : message);
@@ -196,7 +196,7 @@ public static class AccountSession
             // The record always starts with StringAt1343 = 1. The display name falls back to the
             // typed user when the server sends none. Remaining days are read from StringAt1293 but
             // stored under GetCachedString790, the key RefreshSession later reads.
-            var kayit = new Dictionary<string, object> { [StringTable.StringAt1343()] = (object)1L };
+            var kayit = new Dictionary<string, object> { [StringTable.StringAt1343()] = 1L };
             kayit[StringTable.GetCachedString768()] = displayName.Length == 0 ? user : displayName;
             kayit[StringTable.StringAt1278()] = login;
             kayit[StringTable.GetString429()] = LicenseClient.ToSafeString(data.GetValueOrDefault(StringTable.GetString429()));
@@ -249,7 +249,7 @@ public static class AccountSession
 
         return PostRequest(
             StringTable.CachedString1452(),
-            new Dictionary<string, object> { [StringTable.GetString429()] = token, [StringTable.StringAt1353()] = (object)SelfUpdater.GetAppVersion() });
+            new Dictionary<string, object> { [StringTable.GetString429()] = token, [StringTable.StringAt1353()] = SelfUpdater.GetAppVersion() });
     }
 
     /// <summary>
@@ -501,9 +501,9 @@ public static class AccountSession
             {
                 [StringTable.CachedString1466()] = StringTable.CachedString1470(),
                 [StringTable.GetString429()] = token,
-                [StringTable.GetCachedString768()] = (object)(displayName ?? StringTable.GetString18()),
-                [StringTable.StringAt1278()] = (object)(login ?? StringTable.GetString18()),
-                [StringTable.CachedString1443()] = (object)(password ?? StringTable.GetString18()),
+                [StringTable.GetCachedString768()] = displayName ?? StringTable.GetString18(),
+                [StringTable.StringAt1278()] = login ?? StringTable.GetString18(),
+                [StringTable.CachedString1443()] = password ?? StringTable.GetString18(),
             });
         if (status == StringTable.GetString10())
         {
@@ -531,7 +531,7 @@ public static class AccountSession
             {
                 [StringTable.CachedString1466()] = StringTable.CachedString1474(),
                 [StringTable.GetString429()] = token,
-                [StringTable.GetCachedString768()] = (object)(name ?? StringTable.GetString18()),
+                [StringTable.GetCachedString768()] = name ?? StringTable.GetString18(),
             });
         if (status == StringTable.GetString10())
         {

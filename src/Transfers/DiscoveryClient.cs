@@ -111,7 +111,7 @@ public sealed partial class DiscoveryClient
                 // is dropped even though ConnectAsync returned.
                 if (!IsConnected())
                 {
-                    try { ((IDisposable)client).Dispose(); } catch { }
+                    try { client.Dispose(); } catch { }
                     return false;
                 }
                 _client = client;
@@ -121,7 +121,7 @@ public sealed partial class DiscoveryClient
             }
             catch (Exception)
             {
-                try { ((IDisposable)client).Dispose(); } catch { }
+                try { client.Dispose(); } catch { }
                 throw;
             }
             finally
