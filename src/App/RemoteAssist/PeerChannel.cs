@@ -511,7 +511,7 @@ public sealed class PeerChannel : IRelayChannel
             RawReceiveHandler?.Invoke(packet, source);
             return;
         }
-        var (type, flags, nonce, counter, body) = header.Value;
+        var (type, flags, prefix, counter, body) = header.Value;
         // Flag 1 marks a sealed packet. Unflagged packets are delivered as received.
         if ((flags & 1) != 0)
         {
@@ -523,12 +523,12 @@ public sealed class PeerChannel : IRelayChannel
                 if (_peers.TryGetValue(source, out var state))
                 {
                     processor = state.Processor;
-                    plain = processor.Open(type, flags, nonce, counter, body);
+                    plain = processor.Open(type, flags, prefix, counter, body);
                 }
                 else if (_peers.Count == 0)
                 {
                     processor = _processor;
-                    plain = processor?.Open(type, flags, nonce, counter, body);
+                    plain = processor?.Open(type, flags, prefix, counter, body);
                 }
                 else
                 {
@@ -536,7 +536,7 @@ public sealed class PeerChannel : IRelayChannel
                     // opens the packet identifies the peer, which then moves to this address.
                     foreach (var (endPoint, peer) in _peers)
                     {
-                        var opened = peer.Processor.Open(type, flags, nonce, counter, body);
+                        var opened = peer.Processor.Open(type, flags, prefix, counter, body);
                         if (opened != null)
                         {
                             processor = peer.Processor;
